@@ -1,0 +1,10 @@
+namespace Calrara.WebContentManagement.Fx.HostConfiguration
+{
+    /// <summary>
+    /// Hook for applying the default setup.
+    /// </summary>
+    public interface IWcmFxConfigurationOptions
+    {
+        void DefaultConfiguration();
+    }
+}
