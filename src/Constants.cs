@@ -7,6 +7,7 @@ using Calrara.Fx.Models.EnterprisePropertyCategories;
 using Calrara.Fx.Models.EnterprisePropertySets;
 using Calrara.Fx.Models.Language;
 using Calrara.Fx.Utilities;
+using Calrara.Fx.Queries;
 
 namespace Calrara.WebContentManagement.Fx
 {

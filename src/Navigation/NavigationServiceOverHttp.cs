@@ -3,7 +3,7 @@ using Calrara.Fx.Http.Common.RequestConfiguration;
 using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients.Calrara;
-using Calrara.WebContentManagement.Fx.Services.HttpContract.Navigation;
+using static Calrara.WebContentManagement.Fx.Services.HttpContract.Navigation;
 using Calrara.WebContentManagement.Fx.Contexts;
 using Calrara.WebContentManagement.Models.Navigation;
 using Calrara.WebContentManagement.Models.Pages;
@@ -201,7 +201,7 @@ namespace Calrara.WebContentManagement.Fx.Navigation
         /// envelope, and success is decided by the envelope's Success flag, not by the HTTP status
         /// code.
         /// </summary>
-        private class NavigationServiceHttpClient : INavigationServiceHttpClient
+        private class NavigationServiceHttpClient : Interface
         {
             private IConfiguredHttpClient<WcmServiceApi> WcmHttpClient { get; }
 

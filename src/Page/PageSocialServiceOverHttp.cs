@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Calrara.Fx.Models.Social;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients;
+using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients.Calrara;
 using PageInterface = Calrara.WebContentManagement.Fx.Services.HttpContract.PageSocial.PageInterface;
 using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.Fx.Http.Common.RequestConfiguration;

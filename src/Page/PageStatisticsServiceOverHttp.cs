@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.Fx.Models.Shared;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients;
+using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients.Calrara;
 using Calrara.WebContentManagement.Models.PageStatistics;
 using PageStatisticsInterface = Calrara.WebContentManagement.Fx.Services.HttpContract.PageStatistics.PageStatisticsInterface;
 using Calrara.Fx.Http.Preconfigured.Extensions;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
-using HttpContract.ChannelManagement;
+using static Calrara.WebContentManagement.Fx.Services.HttpContract.ChannelManagement;
 using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients.Calrara;
 using WcmModels = Calrara.WebContentManagement.Models;

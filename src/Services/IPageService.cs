@@ -10,6 +10,8 @@ using System.Threading.Tasks;
 
 namespace Calrara.WebContentManagement.Fx.Services
 {
+    using Page = global::Calrara.WebContentManagement.Models.Pages.Page;
+
     /// <summary>
     /// Service for performing operations related to Page
     /// </summary>

@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 
 namespace Calrara.WebContentManagement.Fx.Services
 {
+    using Variation = global::Calrara.WebContentManagement.Models.Variations.Variation;
+
     /// <summary>
     /// Service for performing operations on Variations
     /// </summary>

@@ -3,7 +3,7 @@ using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients;
 using Calrara.Fx.Models.Paging;
 using Calrara.Fx.Models.Shared;
 using Calrara.WebContentManagement.Fx.Services;
-using Calrara.WebContentManagement.Fx.Services.HttpContract.TopicActivity;
+using static Calrara.WebContentManagement.Fx.Services.HttpContract.TopicActivity;
 using Calrara.WebContentManagement.Models.Social.Activities;
 using Calrara.WebContentManagement.Models.Social.Topics;
 

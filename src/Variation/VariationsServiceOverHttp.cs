@@ -2,7 +2,7 @@ using Calrara.Fx.Http.Preconfigured.HttpClients;
 using Calrara.Fx.Models.Shared;
 using Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpClients;
 using Calrara.WebContentManagement.Fx.Services;
-using Calrara.WebContentManagement.Fx.Services.HttpContract.Variation;
+using static Calrara.WebContentManagement.Fx.Services.HttpContract.Variation;
 using Calrara.WebContentManagement.Models.Variations;
 
 namespace Calrara.WebContentManagement.Fx.Variation

@@ -1,0 +1,6 @@
+namespace Calrara.WebContentManagement.Models.PageHidden;
+
+public class PageHiddenResponse
+{
+    public bool Success { get; set; }
+}

@@ -1,0 +1,126 @@
+// Stand-in for the Calrara Fx platform: identities of users and services.
+using System.ComponentModel;
+using System.Globalization;
+
+namespace Calrara.Fx.Models.Identities;
+
+/// <summary>
+/// An identity, e.g. "alice@contoso.com". It converts to and from string, ToString gives the value,
+/// two identities of the same kind with the same value are equal, and in JSON it is a plain string
+/// (also as a dictionary key, through its TypeConverter).
+/// </summary>
+[TypeConverter(typeof(IdentityTypeConverter))]
+public class Identity : IEquatable<Identity>
+{
+    public Identity(string value)
+    {
+        Value = value ?? throw new ArgumentNullException(nameof(value));
+    }
+
+    public string Value { get; }
+
+    public override string ToString()
+    {
+        return Value;
+    }
+
+    public bool Equals(Identity other)
+    {
+        return other is not null && other.GetType() == GetType() && string.Equals(other.Value, Value, StringComparison.Ordinal);
+    }
+
+    public override bool Equals(object obj)
+    {
+        return Equals(obj as Identity);
+    }
+
+    public override int GetHashCode()
+    {
+        return HashCode.Combine(GetType(), StringComparer.Ordinal.GetHashCode(Value));
+    }
+
+    public static bool operator ==(Identity left, Identity right)
+    {
+        return left is null ? right is null : left.Equals(right);
+    }
+
+    public static bool operator !=(Identity left, Identity right)
+    {
+        return !(left == right);
+    }
+
+    public static implicit operator string(Identity identity)
+    {
+        return identity?.Value;
+    }
+
+    public static implicit operator Identity(string value)
+    {
+        return value is null ? null : new Identity(value);
+    }
+}
+
+/// <summary>
+/// The identity of a user. Behaves as Identity, and converts from string to UserIdentity.
+/// </summary>
+[TypeConverter(typeof(UserIdentityTypeConverter))]
+public class UserIdentity : Identity
+{
+    public UserIdentity(string value)
+        : base(value)
+    {
+    }
+
+    public static implicit operator UserIdentity(string value)
+    {
+        return value is null ? null : new UserIdentity(value);
+    }
+}
+
+/// <summary>
+/// Converts between string and an identity type; Newtonsoft uses it for values and dictionary keys.
+/// </summary>
+public abstract class IdentityTypeConverterBase : TypeConverter
+{
+    protected abstract Identity Create(string value);
+
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+    {
+        return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+    }
+
+    public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+    {
+        return destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
+    }
+
+    public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+    {
+        return value is string text ? Create(text) : base.ConvertFrom(context, culture, value);
+    }
+
+    public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+    {
+        if (destinationType == typeof(string) && value is Identity identity)
+        {
+            return identity.Value;
+        }
+        return base.ConvertTo(context, culture, value, destinationType);
+    }
+}
+
+public class IdentityTypeConverter : IdentityTypeConverterBase
+{
+    protected override Identity Create(string value)
+    {
+        return new Identity(value);
+    }
+}
+
+public class UserIdentityTypeConverter : IdentityTypeConverterBase
+{
+    protected override Identity Create(string value)
+    {
+        return new UserIdentity(value);
+    }
+}
