@@ -1,0 +1,17 @@
+// Stand-in for the WCM web service: builds the app and maps every route the client library sends.
+namespace Calrara.WcmService;
+
+public static class WcmServiceApp
+{
+    /// <summary>
+    /// The app with its routes and an empty store; --urls sets where it listens.
+    /// </summary>
+    public static WebApplication Create(string[] args)
+    {
+        var app = WebApplication.CreateBuilder(args).Build();
+        var store = new Store();
+        NavigationRoutes.Map(app, store);
+        PageRoutes.Map(app, store);
+        return app;
+    }
+}
