@@ -23,6 +23,11 @@ public partial class Store
     public Dictionary<int, INavigationNode> Nodes { get; } = new Dictionary<int, INavigationNode>();
 
     /// <summary>
+    /// The pages each user visited, by user identity.
+    /// </summary>
+    public Dictionary<string, List<VisitedPage>> VisitedPages { get; } = new Dictionary<string, List<VisitedPage>>();
+
+    /// <summary>
     /// A new id, unique across everything the store holds.
     /// </summary>
     public int NextId() => ++_lastId;
