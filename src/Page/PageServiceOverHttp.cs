@@ -375,6 +375,8 @@ namespace Calrara.WebContentManagement.Fx.Page
 
         private IEnterprisePropertyService EnterprisePropertyService { get; }
 
+        private IWcmContext WcmContext { get; }
+
 
 
         /// <summary>
@@ -385,6 +387,7 @@ namespace Calrara.WebContentManagement.Fx.Page
         {
             PageApiHttpClient = new PageServiceHttpClient(wcmHttpClient, wcmRequestContext);
             EnterprisePropertyService = enterprisePropertyService;
+            WcmContext = wcmRequestContext;
         }
 
         public async ValueTask<ICheckedOutVersionPageData> CheckOutAsync(PageId pageId)
@@ -614,9 +617,21 @@ namespace Calrara.WebContentManagement.Fx.Page
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// The page the node points to or, when a variation is targeted (the context's when none is
+        /// given), its page in that variation. The calls run off the caller's context, since this
+        /// member is synchronous.
+        /// </summary>
         public Page GetCurrentPage(IPageNavigationNode pageNavigationNode, VariationId targetVariationId = default)
         {
-            throw new NotImplementedException();
+            var page = Task.Run(() => GetPageAsync(pageNavigationNode.PageId).AsTask()).GetAwaiter().GetResult();
+            var variationId = targetVariationId ?? WcmContext.VariationId;
+            if (variationId == null || variationId.Equals(page.VariationId))
+            {
+                return page;
+            }
+            var variationPages = Task.Run(() => GetVariations(page).AsTask()).GetAwaiter().GetResult();
+            return variationPages.FirstOrDefault(v => variationId.Equals(v.Page.VariationId))?.Page ?? page;
         }
 
         /// <summary>
