@@ -12,6 +12,7 @@ public static class WcmServiceApp
         var store = new Store();
         NavigationRoutes.Map(app, store);
         PageRoutes.Map(app, store);
+        ChannelRoutes.Map(app, store);
         return app;
     }
 }

@@ -58,6 +58,7 @@ public class PageData
 {
     public Dictionary<string, JToken> PropertyBag { get; set; } = new Dictionary<string, JToken>();
     public Calrara.Fx.Models.Layouts.Layout Layout { get; set; }
+    public List<Guid> ChannelIds { get; set; } = new List<Guid>();
 }
 
 public class PageCollectionData : PageData
