@@ -55,6 +55,7 @@ namespace Calrara.WebContentManagement.Fx.HostConfiguration
                     services.AddScoped<IPagePermissionService, PagePermissionServiceOverHttp>();
                     services.AddScoped<Page.IPageStatisticsService, PageStatisticsServiceOverHttp>();
                     services.AddScoped<IChannelManagementService, ChannelManagementServiceOverHttp>();
+                    services.AddScoped<IPublishingSettingService, PublishingSettingServiceOverHttp>();
                     services.AddScoped<ITopicActivityFxService, Topic.TopicActivityServiceOverHttp>();
 
                     // Cache is keyed to the extension id so entries stay separate from other

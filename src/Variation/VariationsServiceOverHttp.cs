@@ -20,10 +20,6 @@ namespace Calrara.WebContentManagement.Fx.Variation
             VariationApiHttpClient = new VariationServiceHttpClient(wcmhttpclient);
         }
 
-        /// <summary>
-        /// The author argument is accepted but never put on the creation request, so it never
-        /// reaches the backend.
-        /// </summary>
         public async ValueTask<WebContentManagement.Models.Variations.Variation> Add(Calrara.Fx.Models.Language.MultilingualString displayNames, string urlSegment, Calrara.Fx.Models.TargetingFilter.TargetingFilterData? targetingFilterData, Calrara.Fx.Models.Manifests.IconBase? icon, string? author = null)
         {
             VariationCreationRequest variationCreationRequest = new()
@@ -31,6 +27,7 @@ namespace Calrara.WebContentManagement.Fx.Variation
                 DisplayNames = displayNames,
                 Icon = icon,
                 TargetingFilterData = targetingFilterData,
+                Author = author,
                 UrlSegment = urlSegment
             };
             

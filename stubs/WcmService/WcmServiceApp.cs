@@ -12,6 +12,8 @@ public static class WcmServiceApp
         var store = new Store();
         NavigationRoutes.Map(app, store);
         PageRoutes.Map(app, store);
+        VariationRoutes.Map(app, store);
+        PublishingSettingRoutes.Map(app, store);
         return app;
     }
 }

@@ -34,6 +34,7 @@ public class Variation
     public TargetingFilterData TargetingFilterData { get; set; }
     public IconBase Icon { get; set; }
     public bool IsDefault { get; set; }
+    public string Author { get; set; }
 }
 
 public class VariationCreationRequest
@@ -42,4 +43,5 @@ public class VariationCreationRequest
     public string UrlSegment { get; set; }
     public TargetingFilterData TargetingFilterData { get; set; }
     public IconBase Icon { get; set; }
+    public string Author { get; set; }
 }
