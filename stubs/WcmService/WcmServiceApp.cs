@@ -13,6 +13,8 @@ public static class WcmServiceApp
         NavigationRoutes.Map(app, store);
         PageRoutes.Map(app, store);
         ChannelRoutes.Map(app, store);
+        VariationRoutes.Map(app, store);
+        PublishingSettingRoutes.Map(app, store);
         return app;
     }
 }
