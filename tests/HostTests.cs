@@ -35,7 +35,7 @@ public class HostTests
         {
             typeof(IWcmContext), typeof(IWcmContextProvider), typeof(INavigationService), typeof(IPageService),
             typeof(IPageQueryService), typeof(IPageSocialService), typeof(IVariationsService), typeof(IPagePermissionService),
-            typeof(IPageStatisticsService), typeof(IChannelManagementService), typeof(ITopicActivityFxService),
+            typeof(IPageStatisticsService), typeof(IChannelManagementService), typeof(ITopicActivityFxService), typeof(IPublishingSettingService),
             typeof(WcmTargetedSynchronizedMemoryCache), typeof(IConfiguredHttpClient<WcmServiceApi>)
         };
         foreach (var type in types)
