@@ -12,6 +12,11 @@ public static class WcmServiceApp
         var store = new Store();
         NavigationRoutes.Map(app, store);
         PageRoutes.Map(app, store);
+        QueryRoutes.Map(app, store);
+        SocialRoutes.Map(app, store);
+        PermissionRoutes.Map(app, store);
+        StatisticsRoutes.Map(app, store);
+        TopicActivityRoutes.Map(app, store);
         return app;
     }
 }

@@ -1,0 +1,67 @@
+using Calrara.WebContentManagement.Fx.Page;
+using Calrara.WebContentManagement.Fx.Services;
+using Calrara.WebContentManagement.Models.Navigation;
+using Calrara.WebContentManagement.Models.Pages;
+using Calrara.WebContentManagement.Models.PageStatistics;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+using Roles = Calrara.WebContentManagement.Fx.Constants.Security.Roles;
+
+namespace Calrara.WebContentManagement.Fx.Tests;
+
+[Collection("wcm")]
+public class PermissionAndStatisticsTests
+{
+    private readonly WcmFixture _wcm;
+
+    public PermissionAndStatisticsTests(WcmFixture wcm)
+    {
+        _wcm = wcm;
+    }
+
+    private async Task<PageId> NewPageAsync(Guid appId)
+    {
+        using var scope = _wcm.Scope(null);
+        return (await scope.ServiceProvider.GetRequiredService<IPageService>().CreatePageAsync(new PageData(), "p-" + Guid.NewGuid(), new NavigationPosition() { PublishingAppId = appId })).PageId;
+    }
+
+    [Fact]
+    public async Task EveryUserReadsAndThePageCreatorAuthorsAndEdits()
+    {
+        var appId = Guid.NewGuid();
+        var pageId = await NewPageAsync(appId);
+        using (var alice = _wcm.Scope("alice"))
+        {
+            var permissions = alice.ServiceProvider.GetRequiredService<IPagePermissionService>();
+            var roles = await permissions.GetAuthorizedUserRolesAsync(pageId);
+            Assert.Equal(10, roles.Count);
+            Assert.Equal(new[] { Roles.Reader }, roles.Where(r => r.Value).Select(r => r.Key));
+            await Assert.ThrowsAsync<HttpRequestException>(async () => await permissions.GetAuthorizedUserRolesAsync((PageId)int.MaxValue));
+
+            var resources = await permissions.GetUserAuthorizedResourcesAsync("calrara-fx-host", new List<Guid>() { appId, Guid.NewGuid() });
+            Assert.Equal(new[] { appId }, resources.RolesByAppInstanceId.Keys);
+            Assert.Equal(new[] { Roles.Reader, Roles.Author, Roles.Editor }, resources.RolesByAppInstanceId[appId]);
+            Assert.Equal(new[] { Roles.Reader }, (await permissions.GetUserAuthorizedResourcesAsync("alice", new List<Guid>() { appId })).RolesByAppInstanceId[appId]);
+        }
+        using var creator = _wcm.Scope("calrara-fx-host");
+        var creatorRoles = await creator.ServiceProvider.GetRequiredService<IPagePermissionService>().GetAuthorizedUserRolesAsync(pageId);
+        Assert.Equal(new[] { Roles.Editor, Roles.Author, Roles.Reader }, creatorRoles.Where(r => r.Value).Select(r => r.Key));
+        using var nobody = _wcm.Scope(null);
+        await Assert.ThrowsAsync<HttpRequestException>(async () => await nobody.ServiceProvider.GetRequiredService<IPagePermissionService>().GetAuthorizedUserRolesAsync(pageId));
+    }
+
+    [Fact]
+    public async Task PageViewsAreRegisteredForTheCurrentUser()
+    {
+        var pageId = await NewPageAsync(Guid.Empty);
+        using (var alice = _wcm.Scope("alice"))
+        {
+            var statistics = alice.ServiceProvider.GetRequiredService<IPageStatisticsService>();
+            await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = pageId });
+            await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = pageId }, true);
+            await Assert.ThrowsAsync<HttpRequestException>(async () => await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = (PageId)int.MaxValue }));
+        }
+        using var nobody = _wcm.Scope(null);
+        await Assert.ThrowsAsync<HttpRequestException>(async () => await nobody.ServiceProvider.GetRequiredService<IPageStatisticsService>().CreatePageStatisticsAsync(new PageViewedRegister() { PageId = pageId }));
+    }
+}
