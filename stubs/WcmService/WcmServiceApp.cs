@@ -15,6 +15,11 @@ public static class WcmServiceApp
         ChannelRoutes.Map(app, store);
         VariationRoutes.Map(app, store);
         PublishingSettingRoutes.Map(app, store);
+        QueryRoutes.Map(app, store);
+        SocialRoutes.Map(app, store);
+        PermissionRoutes.Map(app, store);
+        StatisticsRoutes.Map(app, store);
+        TopicActivityRoutes.Map(app, store);
         return app;
     }
 }
