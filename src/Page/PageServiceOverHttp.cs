@@ -162,7 +162,7 @@ namespace Calrara.WebContentManagement.Fx.Page
             public async ValueTask<ApiResponse<IList<PageTypeTitle>>> GetPageTypeTitlesAsync(int[] pageTypeIds)
             {
                 return await (await WcmHttpClient
-                    .PostAsJsonAsync("api/page/getpagetypestitleinapp",
+                    .PostAsJsonAsync("api/page/getpagetypestitle",
                         pageTypeIds))
                     .Content.ReadAsJsonAsync<ApiResponse<IList<PageTypeTitle>>>();
             }

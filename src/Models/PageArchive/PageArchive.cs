@@ -9,6 +9,7 @@ public class PageArchiveInformationReference
 {
     public int Id { get; set; }
     public PageId PageId { get; set; }
+    public string Comment { get; set; }
 }
 
 public enum ValidationSeverity
