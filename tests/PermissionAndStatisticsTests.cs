@@ -57,8 +57,11 @@ public class PermissionAndStatisticsTests
         using (var alice = _wcm.Scope("alice"))
         {
             var statistics = alice.ServiceProvider.GetRequiredService<IPageStatisticsService>();
+            var pages = alice.ServiceProvider.GetRequiredService<IPageService>();
             await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = pageId });
+            Assert.DoesNotContain(await pages.GetVisitedPagesWithUserContext(), v => v.PageId.Equals(pageId));
             await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = pageId }, true);
+            Assert.Contains(await pages.GetVisitedPagesWithUserContext(), v => v.PageId.Equals(pageId));
             await Assert.ThrowsAsync<HttpRequestException>(async () => await statistics.CreatePageStatisticsAsync(new PageViewedRegister() { PageId = (PageId)int.MaxValue }));
         }
         using var nobody = _wcm.Scope(null);

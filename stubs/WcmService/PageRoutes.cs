@@ -66,7 +66,6 @@ public static class PageRoutes
         app.MapBody(store, "api/page/undocheckout", (ICheckedOutVersionPageData version, HttpRequest _) => store.UndoCheckOut(version?.Id ?? 0));
         app.MapBody(store, "api/page/checkin", (ICheckedOutVersionPageData version, HttpRequest request) =>
             store.Restate(store.VersionIn(version?.Id ?? 0, VersionStatus.CheckedOut), VersionStatus.CheckedIn, request.Caller(), version.PageData));
-        app.MapBody(store, "api/page/sendapprovalrequest", (ApprovalRequestInfo info, HttpRequest _) => store.VersionIn(info?.VersionId ?? 0, VersionStatus.CheckedIn));
         app.MapBody(store, "api/page/publish", (IVersionedPageData version, HttpRequest request) => store.Publish(version?.Id ?? 0, request.Caller()));
         app.MapBody(store, "api/page/unpublish", (IPublishedVersionPageData version, HttpRequest request) =>
             store.Restate(store.VersionIn(version?.Id ?? 0, VersionStatus.Published), VersionStatus.Retired, request.Caller()));

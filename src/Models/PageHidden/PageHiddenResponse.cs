@@ -2,5 +2,4 @@ namespace Calrara.WebContentManagement.Models.PageHidden;
 
 public class PageHiddenResponse
 {
-    public bool Success { get; set; }
 }

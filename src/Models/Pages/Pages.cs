@@ -215,19 +215,14 @@ public class ArchivePageResult
 
 public class MovePageRequest
 {
-    public PageId PageId { get; set; }
-    public NavigationPosition NewPosition { get; set; }
 }
 
 public class MovePageResult
 {
-    public bool Success { get; set; }
 }
 
 public class ApprovalRequestInfo
 {
-    public int VersionId { get; set; }
-    public string Message { get; set; }
 }
 
 /// <summary>
