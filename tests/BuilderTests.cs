@@ -58,7 +58,7 @@ public class BuilderTests
         Assert.ThrowsAny<Exception>(() => collection.WithLayout(Guid.Empty));
         Assert.ThrowsAny<Exception>(() => collection.WithLayoutFromJsonFile("/no/such/layout.json"));
 
-        var first = new PageTypePropertyInfo { Required = true };
+        var first = new PageTypePropertyInfo();
         var pageType = PageTypeBuilder.Define().WithId(Guid.NewGuid()).WithTitle(new MultilingualString())
             .WithContentProperty("summary", first)
             .WithContentProperty("summary", new PageTypePropertyInfo())

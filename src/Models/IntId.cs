@@ -8,7 +8,6 @@ namespace Calrara.WebContentManagement.Models;
 /// Base of the int-backed ids: equal by value, written as the number in JSON, in query strings and
 /// in dictionary keys.
 /// </summary>
-[JsonConverter(typeof(IntIdJsonConverter))]
 public abstract class IntId
 {
     protected IntId(int value)

@@ -80,8 +80,6 @@ public class PageTypeData : PageData
 
 public class PageTypePropertyInfo
 {
-    public MultilingualString Title { get; set; }
-    public bool Required { get; set; }
 }
 
 public class ActivityPointSettings

@@ -81,15 +81,6 @@ public class CalraraNetStandardConfiguration : ICalraraNetStandardConfiguration
     }
 
     /// <summary>
-    /// Adds definitions to EnterprisePropertyDefinitions.
-    /// </summary>
-    public CalraraNetStandardConfiguration AddEnterprisePropertyDefinitions(IEnumerable<EnterprisePropertyDefinition> definitions)
-    {
-        EnterprisePropertyDefinitions.AddRange(definitions);
-        return this;
-    }
-
-    /// <summary>
     /// Sets CurrentUser.
     /// </summary>
     public CalraraNetStandardConfiguration WithCurrentUser(UserIdentity currentUser)

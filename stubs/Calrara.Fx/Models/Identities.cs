@@ -89,23 +89,9 @@ public abstract class IdentityTypeConverterBase : TypeConverter
         return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
     }
 
-    public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
-    {
-        return destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
-    }
-
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
         return value is string text ? Create(text) : base.ConvertFrom(context, culture, value);
-    }
-
-    public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-    {
-        if (destinationType == typeof(string) && value is Identity identity)
-        {
-            return identity.Value;
-        }
-        return base.ConvertTo(context, culture, value, destinationType);
     }
 }
 
