@@ -1,4 +1,5 @@
 using Calrara.Fx.Models.Language;
+using Calrara.Fx.Models.Layouts;
 using Calrara.WebContentManagement.Fx.Builders;
 using Calrara.WebContentManagement.Fx.Builders.Extensions;
 using Calrara.WebContentManagement.Models.CalraraWCMEnums;
@@ -57,12 +58,16 @@ public class BuilderTests
         Assert.Equal(new[] { 7, 8 }, collection.AsPageCollectionData().AvailablePageTypes);
         Assert.ThrowsAny<Exception>(() => collection.WithLayout(Guid.Empty));
         Assert.ThrowsAny<Exception>(() => collection.WithLayoutFromJsonFile("/no/such/layout.json"));
+        var defined = new Layout { Definition = new LayoutDefinition { OwnerLayoutId = Guid.NewGuid() } };
+        Assert.Same(defined, collection.WithLayoutFromDefinition(defined).Attach().AsPageCollectionData().Layout);
 
         var first = new PageTypePropertyInfo();
         var pageType = PageTypeBuilder.Define().WithId(Guid.NewGuid()).WithTitle(new MultilingualString())
             .WithContentProperty("summary", first)
             .WithContentProperty("summary", new PageTypePropertyInfo())
+            .WithLayoutFromDefinition(defined).Attach()
             .AsPageTypeData();
         Assert.Same(first, pageType.AvailableContentProperties["summary"]);
+        Assert.Same(defined, pageType.Layout);
     }
 }

@@ -75,9 +75,16 @@ public class PageTests
         var unpublished = await pages.GetAllPagesAsync((int)PageTypesToGet.Unpublished);
         Assert.Equal((true, false, true), (published.Any(p => p.Id.Equals(plain.PageId)), published.Any(p => p.Id.Equals(type.PageId)), unpublished.Any(p => p.Id.Equals(type.PageId))));
 
-        var variation = await pages.CreatePageAsync(new PageData(), plain.PageId, (VariationId)3);
-        var variationPage = Assert.Single(await pages.GetVariations(await pages.GetPageAsync(plain.PageId)));
-        Assert.Equal((variation.PageId, (VariationId)3), (variationPage.Page.Id, variationPage.Variation.Id));
+        var variations = scope.ServiceProvider.GetRequiredService<IVariationsService>();
+        var names = new MultilingualString { { LanguageTag.English, "Variation" } };
+        var defaultVariation = await variations.Add(names, $"d-{Guid.NewGuid()}", null, null);
+        defaultVariation.AppInstanceId = position.PublishingAppId;
+        defaultVariation.IsDefault = true;
+        await variations.Update(defaultVariation);
+        var campaign = await variations.Add(names, $"c-{Guid.NewGuid()}", null, null);
+        var variation = await pages.CreatePageAsync(new PageData(), plain.PageId, campaign.Id);
+        var found = await pages.GetVariations(await pages.GetPageAsync(plain.PageId));
+        Assert.Equal(new[] { (plain.PageId, defaultVariation.UrlSegment), (variation.PageId, campaign.UrlSegment) }, found.Select(v => (v.Page.Id, v.Variation.UrlSegment)));
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class SocialTests
     [Fact]
     public async Task CommentsLikesAndReactionsGoOnThePageTopic()
     {
-        var since = DateTimeOffset.UtcNow.AddSeconds(-1);
+        var since = DateTimeOffset.UtcNow.AddSeconds(-1).ToOffset(TimeSpan.FromHours(2));
         var pageId = await NewPageAsync(new PageData());
         var collectionId = await NewPageAsync(new PageCollectionData() { Title = "News" });
         using var scope = _wcm.Scope("alice");

@@ -1,3 +1,4 @@
+using Calrara.Fx.HostConfiguration.Extensions;
 using Calrara.Fx.Models.Language;
 using Calrara.WebContentManagement.Fx.Services;
 using Calrara.WebContentManagement.Models.Variations;
@@ -47,6 +48,9 @@ public class VariationTests
         Assert.Equal(second.UrlSegment, (await service.Delete(second)).UrlSegment);
         Assert.Equal(new[] { first.Id }, (await service.GetAsync(app)).Select(v => v.Id));
         await service.UpdatePageTopicIdWhenVariationsRoutePropertyChanged();
+        var unserved = _wcm.NewHost().SetServiceBaseAddress(Constants.WCMServices.WebApp.Id, new Uri(_wcm.Address, "unserved/")).AddCalraraWcmFx().BuildServiceProvider();
+        using var unservedScope = unserved.CreateScope();
+        await Assert.ThrowsAsync<HttpRequestException>(async () => await unservedScope.ServiceProvider.GetRequiredService<IVariationsService>().UpdatePageTopicIdWhenVariationsRoutePropertyChanged());
     }
 
     [Fact]

@@ -74,10 +74,9 @@ namespace Calrara.WebContentManagement.Fx.Builders
 
         public IFluentAttachableLayoutBuilder<IFluentPageCollectionRootBuilder> WithLayoutFromDefinition(Calrara.Fx.Models.Layouts.Layout layout)
         {
-            // Unlike the other layout methods, this one does not assign the layout to the
-            // collection; it only hands back an attachable builder for it.
             layout.Definition.OwnerLayoutId.IsNullThrow("The OwnerLayoutId is null");
             var builder = new AttachableLayoutBuilder<IFluentPageCollectionRootBuilder>(this, layout);
+            _pageCollection.Layout = builder.Layout;
             return builder;
         }
 

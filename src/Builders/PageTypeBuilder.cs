@@ -84,13 +84,11 @@ namespace Calrara.WebContentManagement.Fx.Builders
             return builder;
         }
 
-        /// <summary>
-        /// This only returns the attachable builder; _pageType.Layout is left unchanged.
-        /// </summary>
         public IFluentAttachableLayoutBuilder<IFluentPageTypeOptionsBuilder> WithLayoutFromDefinition(Calrara.Fx.Models.Layouts.Layout layout)
         {
             layout.Definition.OwnerLayoutId.IsNullThrow("The OwnerLayoutId is null");
             var builder = new AttachableLayoutBuilder<IFluentPageTypeOptionsBuilder>(this, layout);
+            _pageType.Layout = builder.Layout;
             return builder;
         }
 

@@ -92,9 +92,8 @@ internal class PageSocialServiceOverHttp : PageSocialServiceBase, IPageSocialSer
     public async ValueTask<PageComment> UpdatePageCommentWithUserContextAsync(PageComment comment)
     {
         comment.TopicId = await GetTopicIdAsync(comment.PageId);
-        // The error message carries UpdatePageCommentAsync as the calling method name.
         return new(await UnpackHttpResponse(SocialApiHttpClient.UpdateCommentWithUserContext(comment),
-            nameof(UpdatePageCommentAsync)))
+            nameof(UpdatePageCommentWithUserContextAsync)))
         {
             PageId = comment.PageId
         };
@@ -166,16 +165,13 @@ internal class PageSocialServiceOverHttp : PageSocialServiceBase, IPageSocialSer
         }
     }
 
-    /// <summary>
-    /// The error message carries AddOrUpdatePageLikeAsync as the calling method name.
-    /// </summary>
     public async ValueTask AddOrUpdatePageReactionAsync(PageId pageId, string commentId, bool isReact,
         ReactionType reactionType = ReactionType.Like)
     {
         var topicId = await GetTopicIdAsync(pageId);
         await UnpackHttpResponse(
             SocialApiHttpClient.AddOrUpdateReaction(topicId, commentId, isReact, reactionType),
-            nameof(AddOrUpdatePageLikeAsync));
+            nameof(AddOrUpdatePageReactionAsync));
     }
 
     private class PageServiceHttpClient : PageInterface
@@ -191,10 +187,10 @@ internal class PageSocialServiceOverHttp : PageSocialServiceBase, IPageSocialSer
             ValueTask<ApiResponse<IList<PageComment>>>
             GetCommentsByModifiedAt(DateTimeOffset modifiedAt)
         {
-            // Sends modifiedAt in sortable "s" format with invariant culture, e.g.
-            // 2024-05-01T08:30:00. The offset is dropped.
+            // Sends modifiedAt as UTC in sortable "s" format with invariant culture, e.g.
+            // 2024-05-01T08:30:00.
             var response = await WcmHttpClient
-                .AddQueryParameters("modifiedAt", modifiedAt.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
+                .AddQueryParameters("modifiedAt", modifiedAt.UtcDateTime.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
                     true)
                 .GetAsync("api/page/comments");
 
@@ -205,7 +201,7 @@ internal class PageSocialServiceOverHttp : PageSocialServiceBase, IPageSocialSer
         public async ValueTask<ApiResponse<IList<PageLike>>> GetLikesByModifiedAt(DateTimeOffset modifiedAt)
         {
             var response = await WcmHttpClient
-                .AddQueryParameters("modifiedAt", modifiedAt.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
+                .AddQueryParameters("modifiedAt", modifiedAt.UtcDateTime.ToString("s", System.Globalization.CultureInfo.InvariantCulture),
                     true)
                 .GetAsync("api/page/likes");
 

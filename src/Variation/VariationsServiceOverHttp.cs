@@ -105,8 +105,8 @@ namespace Calrara.WebContentManagement.Fx.Variation
         }
        
         /// <summary>
-        /// Holds the raw route calls; every method except the topic update returns the deserialized
-        /// ApiResponse unchecked, and the outer class does the success check.
+        /// Holds the raw route calls; every method returns the deserialized ApiResponse unchecked,
+        /// and the outer class does the success check.
         /// </summary>
         private class VariationServiceHttpClient : Interface
         {
@@ -176,12 +176,10 @@ namespace Calrara.WebContentManagement.Fx.Variation
 
             public async ValueTask<ApiResponse> UpdatePageTopicIdWhenVariationsRoutePropertyChanged()
             {
-                // The PUT response is never read, so a failed status still reaches the caller as
-                // success; the reply is always a locally built success response.
-                await WcmHttpClient.PutAsync(
+                var response = await WcmHttpClient.PutAsync(
                     $"api/variation/update/property");
                 
-                return Calrara.Fx.Utilities.ApiUtils.CreateSuccessResponse();
+                return await response.Content.ReadAsJsonAsync<ApiResponse>();
             }
         }
         

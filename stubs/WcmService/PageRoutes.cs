@@ -13,7 +13,7 @@ public static class PageRoutes
         app.MapPost("api/page/create/withnavigation", async (HttpRequest request) =>
         {
             var body = await request.BodyAsync<PageWithNavigationCreationRequest>();
-            return Wire.Answer(store, () => store.CreatePage(body.PageData, body.UrlSegment, body.Position, VariationOf(request), request.Caller()));
+            return Wire.Answer(store, () => store.CreatePage(body?.PageData, body?.UrlSegment, body?.Position, VariationOf(request), request.Caller()));
         });
 
         app.MapGet("api/page", (HttpRequest request) => Wire.Answer(store, () => store.GetPage((PageId)request.QueryInt("pageId").GetValueOrDefault())));
@@ -23,11 +23,15 @@ public static class PageRoutes
         app.MapGet("api/page/all", (HttpRequest request) => Wire.Answer(store, () => store.AllPages(request.QueryInt("typesToGet") ?? -1, VariationOf(request))));
         app.MapBody(store, "api/page/getpages", (PageId[] pageIds, HttpRequest _) => (pageIds ?? Array.Empty<PageId>()).Where(id => id != null && store.Pages.ContainsKey(id)).Distinct().ToDictionary(id => id, id => store.Pages[id]));
         app.MapBody(store, "api/page/getpagebyversion", (IVersionedPageData version, HttpRequest _) => store.PageOfVersion(version?.Id ?? 0));
+        // The variation pages with their stored variations, after the page itself with its app's
+        // default variation when one is stored.
         app.MapBody(store, "api/page/getvariations", (Page page, HttpRequest _) =>
         {
-            var pageId = store.GetPage(page?.Id).Id;
-            return store.Pages.Values.Where(p => pageId.Equals(p.OriginalPageId)).OrderBy(p => p.Id.Value)
-                .Select(p => new VariationPage() { Page = p, Variation = new Variation() { Id = p.VariationId } }).ToList();
+            var original = store.GetPage(page?.Id);
+            var defaultVariation = store.VariationsOf(original.PublishingAppId).FirstOrDefault(v => v.IsDefault);
+            var variationPages = store.Pages.Values.Where(p => original.Id.Equals(p.OriginalPageId)).OrderBy(p => p.Id.Value)
+                .Select(p => new VariationPage() { Page = p, Variation = p.VariationId != null ? store.Variations.GetValueOrDefault(p.VariationId) : null });
+            return (defaultVariation == null ? variationPages : variationPages.Prepend(new VariationPage() { Page = original, Variation = defaultVariation })).ToList();
         });
         app.MapPost("api/page/clearpagescache", async (HttpRequest request) =>
         {

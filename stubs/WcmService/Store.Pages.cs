@@ -209,11 +209,16 @@ public partial class Store
     }
 
     /// <summary>
-    /// A copy of the version, published in place of the one published before.
+    /// A copy of the version, published in place of the one published before; refused for a
+    /// checked-out version.
     /// </summary>
     public IVersionedPageData Revert(int versionId, string caller)
     {
         var version = GetVersion(versionId);
+        if (version.Status == VersionStatus.CheckedOut)
+        {
+            throw new RefusedException(409, $"Version {versionId} is checked out and cannot be reverted to.");
+        }
         RetirePublished(version.PageId, caller);
         var page = GetPage(version.PageId);
         var copy = AddVersion(page, CopyOf(version.PageData), VersionStatus.Published, caller);

@@ -133,10 +133,14 @@ public partial class Store
 
     /// <summary>
     /// A new page in the variation, with its node at the url segment and position and a first
-    /// checked-in version holding the data.
+    /// checked-in version holding the data; refused without data or url segment.
     /// </summary>
     public CreatedPageWithNavigationInfo CreatePage(PageData data, string urlSegment, NavigationPosition position, VariationId variationId, string caller)
     {
+        if (data == null || string.IsNullOrWhiteSpace(urlSegment))
+        {
+            throw new RefusedException(400, "A page needs page data and a url segment.");
+        }
         var pageId = (PageId)NextId();
         NavigationData nodeData = data switch
         {

@@ -1,5 +1,4 @@
 // Stand-in for the Calrara Fx platform: small utilities the WCM client calls.
-using Calrara.Fx.Models.Shared;
 
 namespace Calrara.Fx.Utilities;
 
@@ -12,16 +11,5 @@ public static class CommonUtils
     public static string GetLocalizedText(string key)
     {
         return key;
-    }
-}
-
-public static class ApiUtils
-{
-    /// <summary>
-    /// A reply envelope that reports success.
-    /// </summary>
-    public static ApiResponse CreateSuccessResponse()
-    {
-        return new ApiResponse() { Success = true, ResponseCode = 200 };
     }
 }
