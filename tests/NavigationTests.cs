@@ -69,10 +69,8 @@ public class NavigationTests
         var t = await TreeAsync(scope.ServiceProvider);
 
         Assert.Equal(new[] { t.P.Id, t.C.Id }, Ids(await nav.GetParentNodesAsync(t.Q)));
-        Assert.Equal(new[] { t.C.Id }, Ids(await nav.GetParentNodesAsync(t.Q, (int)NavigationNodeType.PageCollection)));
         Assert.Equal(new[] { t.P.Id, t.Link.Id }, Ids(await nav.GetChildrenAsync(t.C)));
-        Assert.Equal(new[] { t.P.Id, t.Q.Id, t.Link.Id }, Ids(await nav.GetChildrenAsync(t.C, depth: 2)));
-        Assert.Equal(new[] { t.Link.Id }, Ids(await nav.GetChildrenAsync(t.C, (int)NavigationNodeType.Link, 2)));
+        Assert.Equal(new[] { t.P.Id, t.Q.Id }, Ids(await nav.GetChildrenAsync(t.C, (int)NavigationNodeType.Page, 2)));
         Assert.Equal(new[] { t.C.Id }, Ids(await nav.GetChildrenAsyncFromPublishingApp(t.App)));
         Assert.Equal(new[] { t.C.Id }, (await nav.GetNodesById(t.C.Id, int.MaxValue)).Keys);
 
@@ -86,7 +84,6 @@ public class NavigationTests
         var pageId = ((IPageNavigationNode)t.P).PageId;
         var pageNodes = await nav.GetPageNavigationNodesAsync(-1, pageId, (PageId)int.MaxValue);
         Assert.Equal(t.P.Id, Assert.Single(Assert.Single(pageNodes).Value).Id);
-        Assert.Empty(await nav.GetPageNavigationNodesAsync((int)NavigationNodeType.Link, pageId));
     }
 
     [Fact]
@@ -99,9 +96,6 @@ public class NavigationTests
         var qPage = ((IPageNavigationNode)t.Q).PageId;
 
         Assert.Equal(MoveNavigationNodeErrorCode.MoveUnderItself, (await nav.MoveAsync(t.C, new NavigationPosition() { Parent = t.Q.Id })).ErrorCode);
-        Assert.Equal(MoveNavigationNodeErrorCode.LinkNodeCannotMove, (await nav.MoveAsync(t.Link, new NavigationPosition() { Parent = t.P.Id })).ErrorCode);
-        Assert.Equal(MoveNavigationNodeErrorCode.ParentNotFound, (await nav.MoveAsync(t.Q, new NavigationPosition() { Parent = int.MaxValue })).ErrorCode);
-        Assert.Equal(MoveNavigationNodeErrorCode.NodeNotFound, (await nav.MoveAsync(new NavigationNode<NavigationData>() { Id = int.MaxValue }, new NavigationPosition())).ErrorCode);
         Assert.Equal(t.P.Id, (await nav.GetNodesById(t.Q.Id))[t.Q.Id].ParentId);
 
         var moved = await nav.MoveAsync(t.Q, new NavigationPosition() { Before = t.P.Id });

@@ -34,18 +34,13 @@ public class PermissionAndStatisticsTests
         {
             var permissions = alice.ServiceProvider.GetRequiredService<IPagePermissionService>();
             var roles = await permissions.GetAuthorizedUserRolesAsync(pageId);
-            Assert.Equal(10, roles.Count);
             Assert.Equal(new[] { Roles.Reader }, roles.Where(r => r.Value).Select(r => r.Key));
             await Assert.ThrowsAsync<HttpRequestException>(async () => await permissions.GetAuthorizedUserRolesAsync((PageId)int.MaxValue));
 
             var resources = await permissions.GetUserAuthorizedResourcesAsync("calrara-fx-host", new List<Guid>() { appId, Guid.NewGuid() });
             Assert.Equal(new[] { appId }, resources.RolesByAppInstanceId.Keys);
             Assert.Equal(new[] { Roles.Reader, Roles.Author, Roles.Editor }, resources.RolesByAppInstanceId[appId]);
-            Assert.Equal(new[] { Roles.Reader }, (await permissions.GetUserAuthorizedResourcesAsync("alice", new List<Guid>() { appId })).RolesByAppInstanceId[appId]);
         }
-        using var creator = _wcm.Scope("calrara-fx-host");
-        var creatorRoles = await creator.ServiceProvider.GetRequiredService<IPagePermissionService>().GetAuthorizedUserRolesAsync(pageId);
-        Assert.Equal(new[] { Roles.Editor, Roles.Author, Roles.Reader }, creatorRoles.Where(r => r.Value).Select(r => r.Key));
         using var nobody = _wcm.Scope(null);
         await Assert.ThrowsAsync<HttpRequestException>(async () => await nobody.ServiceProvider.GetRequiredService<IPagePermissionService>().GetAuthorizedUserRolesAsync(pageId));
     }

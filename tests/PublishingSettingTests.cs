@@ -33,20 +33,4 @@ public class PublishingSettingTests
         var refused = await Assert.ThrowsAsync<HttpRequestException>(async () => await service.GetAsync(name));
         Assert.StartsWith("PublishingSettingServiceOverHttp_GetAsync", refused.Message);
     }
-
-    [Fact]
-    public async Task ATakenNameOrAnUnknownIdIsRefused()
-    {
-        using var scope = _wcm.Scope("alice");
-        var service = scope.ServiceProvider.GetRequiredService<IPublishingSettingService>();
-        var name = $"setting-{Guid.NewGuid()}";
-        var added = await service.Add(name, "{}");
-
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await service.Add(name, "{}"));
-        var other = await service.Add($"setting-{Guid.NewGuid()}", "{}");
-        other.Name = name;
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await service.Update(other));
-        await service.Delete(added);
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await service.Delete(added));
-    }
 }

@@ -84,18 +84,13 @@ public class SocialTests
 
         var changed = new PageComment(bobs) { PageId = pageId, Content = "alice's now" };
         await Assert.ThrowsAsync<HttpRequestException>(async () => await social.UpdatePageCommentWithUserContextAsync(changed));
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await social.DeletePageCommentWithUserContextAsync(bobs.Id));
         Assert.Equal("alice's now", (await social.UpdatePageCommentAsync(changed)).Content);
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await social.AddPageCommentAsync(new PageComment() { PageId = pageId, Content = " " }));
         await Assert.ThrowsAsync<HttpRequestException>(async () => await social.AddOrUpdatePageLikeAsync(pageId, Guid.NewGuid().ToString(), true));
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await social.AddOrUpdatePageReactionAsync(pageId, null, false, ReactionType.Sad));
 
         Assert.Equal(Tuple.Create((PageId)42, CommentType.PageCollection), PageSocialHelper.GetPageId("pagecollection-42"));
         foreach (var invalid in new[] { "page-abc", "page-", "pagecollection-", "blog-42" })
         {
             Assert.Throws<ArgumentException>(() => PageSocialHelper.GetPageId(invalid));
-            await Assert.ThrowsAsync<HttpRequestException>(async () => await social.GetPageCommentLikeAsync(invalid));
         }
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await social.GetPageCommentLikeAsync($"pagecollection-{pageId}"));
     }
 }

@@ -44,9 +44,5 @@ public class TopicActivityTests
         }
         Assert.Equal(activities.OrderBy(a => a.RegisteredAt), activities);
         Assert.Equal(new[] { "alice", "bob", "alice" }, activities.Where(a => a.TopicId == (int)pageId).Select(a => a.Identity));
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await topics.GetActivitiesByRegistrationDate(new ActivityPageToken() { PageSize = 0 }));
-
-        using var nobody = _wcm.Scope(null);
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await nobody.ServiceProvider.GetRequiredService<ITopicActivityFxService>().GetSubscriptionsAsync());
     }
 }

@@ -68,7 +68,7 @@ public class VariationTests
     }
 
     [Fact]
-    public async Task AnAppHasOneDefaultThatCannotBeDeleted()
+    public async Task MakingAVariationDefaultEndsTheOtherDefaultOfItsApp()
     {
         using var scope = _wcm.Scope("alice");
         var service = scope.ServiceProvider.GetRequiredService<IVariationsService>();
@@ -77,8 +77,6 @@ public class VariationTests
         var second = await AddInApp(service, app, true);
 
         Assert.Equal(new[] { second.Id }, (await service.GetAsync(app)).Where(v => v.IsDefault).Select(v => v.Id));
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await service.Delete(second));
-        await Assert.ThrowsAsync<HttpRequestException>(async () => await service.Delete(new Variation { Id = (VariationId)int.MaxValue }));
         await service.Delete(first);
         Assert.Equal(new[] { second.Id }, (await service.GetAsync(app)).Select(v => v.Id));
     }

@@ -23,19 +23,6 @@ public static class ObjectExtensions
     }
 
     /// <summary>
-    /// Throws ArgumentNullException with the message when the value is null; returns the value
-    /// otherwise.
-    /// </summary>
-    public static T IsNullThrow<T>(this T value, string message)
-    {
-        if (value is null)
-        {
-            throw new ArgumentNullException(null, message);
-        }
-        return value;
-    }
-
-    /// <summary>
     /// A Guid has no null, so the empty Guid counts as missing: throws ArgumentException with the
     /// message when the value is Guid.Empty.
     /// </summary>

@@ -127,10 +127,9 @@ public partial class Store
         GetTopicPage(topicId);
         return new CommentLike()
         {
-            TopicId = topicId,
             Comments = Comments.Values.Where(c => c.TopicId == topicId).OrderBy(c => c.CreatedAt).ToList(),
             Likes = Reactions.Where(r => r.Active && r.TopicId == topicId)
-                .Select(r => new Like() { TopicId = r.TopicId, CommentId = r.CommentId, Identity = r.Identity, ReactionType = r.ReactionType, ModifiedAt = r.ModifiedAt }).ToList()
+                .Select(r => new Like() { CommentId = r.CommentId, Identity = r.Identity, ReactionType = r.ReactionType }).ToList()
         };
     }
 

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using Calrara.Fx.Models.Language;
 using Calrara.Fx.Models.Manifests;
 using Calrara.Fx.Models.TargetingFilter;
@@ -10,7 +9,6 @@ namespace Calrara.WebContentManagement.Models.Variations;
 /// Id of a variation, equal by value; ToString gives the number.
 /// </summary>
 [JsonConverter(typeof(IntIdJsonConverter))]
-[TypeConverter(typeof(IntIdTypeConverter<VariationId>))]
 public class VariationId : IntId
 {
     public VariationId(int value) : base(value)

@@ -2,13 +2,9 @@
 namespace Calrara.Fx.Caching;
 
 /// <summary>
-/// The cache that belongs to one extension (ExtensionId); an extension derives
-/// its own type from it and registers it with AddSynchronizedCacheForExtension.
+/// The cache that belongs to one extension; an extension derives its own type from it and
+/// registers it with AddSynchronizedCacheForExtension.
 /// </summary>
 public class ExtensionTargetedCalraraSynchronizedMemoryCache
 {
-    /// <summary>
-    /// The extension the cache belongs to; set when the cache is registered.
-    /// </summary>
-    public Guid ExtensionId { get; internal set; }
 }

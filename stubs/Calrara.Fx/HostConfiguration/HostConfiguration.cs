@@ -155,6 +155,6 @@ public static class CachingServiceCollectionExtensions
     public static IServiceCollection AddSynchronizedCacheForExtension<T>(this IServiceCollection services, Guid extensionId)
         where T : ExtensionTargetedCalraraSynchronizedMemoryCache, new()
     {
-        return services.AddSingleton(_ => new T() { ExtensionId = extensionId });
+        return services.AddSingleton(_ => new T());
     }
 }

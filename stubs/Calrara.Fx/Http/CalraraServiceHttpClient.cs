@@ -31,7 +31,6 @@ public abstract class CalraraServiceHttpClientBase : IDisposable
         ContextConfigurations = contextConfigurations ?? new List<IHttpCalraraContextRequestConfiguration>();
         ServiceCredentials = serviceCredentials ?? throw new ArgumentNullException(nameof(serviceCredentials));
         UserCredentials = userCredentials ?? throw new ArgumentNullException(nameof(userCredentials));
-        CalraraScopedContext = calraraScopedContext;
         _httpClient = new Lazy<Task<HttpClient>>(CreateHttpClientAsync);
     }
 
@@ -47,8 +46,6 @@ public abstract class CalraraServiceHttpClientBase : IDisposable
     protected internal IHttpRequestConfiguration<CalraraCurrentServiceCredentials> ServiceCredentials { get; }
 
     protected internal IHttpRequestConfiguration<IncludeUserCredentials> UserCredentials { get; }
-
-    protected ICalraraScopedContext CalraraScopedContext { get; }
 
     /// <summary>
     /// Sets up the HttpClient once, when this client first sends; the base asks for JSON replies.

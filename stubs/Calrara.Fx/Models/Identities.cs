@@ -6,11 +6,10 @@ namespace Calrara.Fx.Models.Identities;
 
 /// <summary>
 /// An identity, e.g. "alice@contoso.com". It converts to and from string, ToString gives the value,
-/// two identities of the same kind with the same value are equal, and in JSON it is a plain string
-/// (also as a dictionary key, through its TypeConverter).
+/// and in JSON it is a plain string (also as a dictionary key, through its TypeConverter).
 /// </summary>
 [TypeConverter(typeof(IdentityTypeConverter))]
-public class Identity : IEquatable<Identity>
+public class Identity
 {
     public Identity(string value)
     {
@@ -22,31 +21,6 @@ public class Identity : IEquatable<Identity>
     public override string ToString()
     {
         return Value;
-    }
-
-    public bool Equals(Identity other)
-    {
-        return other is not null && other.GetType() == GetType() && string.Equals(other.Value, Value, StringComparison.Ordinal);
-    }
-
-    public override bool Equals(object obj)
-    {
-        return Equals(obj as Identity);
-    }
-
-    public override int GetHashCode()
-    {
-        return HashCode.Combine(GetType(), StringComparer.Ordinal.GetHashCode(Value));
-    }
-
-    public static bool operator ==(Identity left, Identity right)
-    {
-        return left is null ? right is null : left.Equals(right);
-    }
-
-    public static bool operator !=(Identity left, Identity right)
-    {
-        return !(left == right);
     }
 
     public static implicit operator string(Identity identity)
@@ -63,7 +37,6 @@ public class Identity : IEquatable<Identity>
 /// <summary>
 /// The identity of a user. Behaves as Identity, and converts from string to UserIdentity.
 /// </summary>
-[TypeConverter(typeof(UserIdentityTypeConverter))]
 public class UserIdentity : Identity
 {
     public UserIdentity(string value)
@@ -100,13 +73,5 @@ public class IdentityTypeConverter : IdentityTypeConverterBase
     protected override Identity Create(string value)
     {
         return new Identity(value);
-    }
-}
-
-public class UserIdentityTypeConverter : IdentityTypeConverterBase
-{
-    protected override Identity Create(string value)
-    {
-        return new UserIdentity(value);
     }
 }

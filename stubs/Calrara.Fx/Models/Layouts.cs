@@ -17,13 +17,9 @@ public class Layout
 }
 
 /// <summary>
-/// What a layout is made of. OwnerLayoutId is the id of the layout this one comes from; other JSON
-/// members are kept in Data.
+/// What a layout is made of. OwnerLayoutId is the id of the layout this one comes from.
 /// </summary>
 public class LayoutDefinition
 {
     public Guid? OwnerLayoutId { get; set; }
-
-    [JsonExtensionData]
-    public IDictionary<string, JToken> Data { get; set; } = new Dictionary<string, JToken>();
 }

@@ -40,15 +40,11 @@ public class Comment
 /// </summary>
 public class Like
 {
-    public string TopicId { get; set; }
-
     public string CommentId { get; set; }
 
     public Identity Identity { get; set; }
 
     public ReactionType ReactionType { get; set; }
-
-    public DateTimeOffset ModifiedAt { get; set; }
 }
 
 /// <summary>
@@ -56,8 +52,6 @@ public class Like
 /// </summary>
 public class CommentLike
 {
-    public string TopicId { get; set; }
-
     public IList<Comment> Comments { get; set; } = new List<Comment>();
 
     public IList<Like> Likes { get; set; } = new List<Like>();

@@ -83,13 +83,6 @@ public class HttpRequestConfigurationQueryParameters : IEnumerable<KeyValuePair<
         return true;
     }
 
-    public bool TryGetValue(string key, out string value)
-    {
-        var index = IndexOf(key);
-        value = index >= 0 ? _parameters[index].Value : null;
-        return index >= 0;
-    }
-
     public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
     {
         return _parameters.GetEnumerator();
