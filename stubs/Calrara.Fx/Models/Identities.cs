@@ -51,12 +51,10 @@ public class UserIdentity : Identity
 }
 
 /// <summary>
-/// Converts between string and an identity type; Newtonsoft uses it for values and dictionary keys.
+/// Converts between string and Identity; Newtonsoft uses it for values and dictionary keys.
 /// </summary>
-public abstract class IdentityTypeConverterBase : TypeConverter
+public class IdentityTypeConverter : TypeConverter
 {
-    protected abstract Identity Create(string value);
-
     public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
     {
         return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
@@ -64,14 +62,6 @@ public abstract class IdentityTypeConverterBase : TypeConverter
 
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
-        return value is string text ? Create(text) : base.ConvertFrom(context, culture, value);
-    }
-}
-
-public class IdentityTypeConverter : IdentityTypeConverterBase
-{
-    protected override Identity Create(string value)
-    {
-        return new Identity(value);
+        return value is string text ? new Identity(text) : base.ConvertFrom(context, culture, value);
     }
 }
