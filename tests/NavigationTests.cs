@@ -78,6 +78,7 @@ public class NavigationTests
         Assert.Equal(t.P.Id, byPath.Node.Id);
         Assert.Equal(new[] { t.C.Id, t.Link.Id, t.Q.Id }, Ids(byPath.Parents.Concat(byPath.Siblings).Concat(byPath.Children)));
         await Assert.ThrowsAsync<HttpRequestException>(() => nav.GetNavigationTreeAsync($"{t.C.UrlSegment}/q").AsTask());
+        await Assert.ThrowsAsync<HttpRequestException>(() => nav.GetNavigationTreeAsync($"{t.C.UrlSegment}/p", -1, Guid.NewGuid()).AsTask());
         var byId = await nav.GetNavigationTreeAsync(t.P.Id, (int)NavigationNodeType.Page);
         Assert.Equal(new[] { t.Q.Id }, Ids(byId.Parents.Concat(byId.Siblings).Concat(byId.Children)));
 

@@ -109,12 +109,9 @@ namespace Calrara.WebContentManagement.Fx.Navigation
             return await UnpackHttpResponse(this.NavigationApiHttpClient.GetChildrenAsyncFromPublishingApp(publishingAppId, nodeTypes, depth), nameof(this.GetChildrenAsyncFromPublishingApp));
         }
 
-        /// <summary>
-        /// The lookup is made by path and nodeTypes only.
-        /// </summary>
         public async ValueTask<NavigationResult> GetNavigationTreeAsync(String path, int nodeTypes = -1, Guid? publishingAppId = null)
         {
-            return await UnpackHttpResponse(this.NavigationApiHttpClient.GetNavigationTreeAsync(path, nodeTypes), nameof(this.GetNavigationTreeAsync));
+            return await UnpackHttpResponse(this.NavigationApiHttpClient.GetNavigationTreeAsync(path, nodeTypes, publishingAppId), nameof(this.GetNavigationTreeAsync));
         }
 
         public async ValueTask<NavigationResult> GetNavigationTreeAsync(int nodeId, int nodeTypes = -1)
@@ -279,13 +276,14 @@ namespace Calrara.WebContentManagement.Fx.Navigation
             /// The path is sent as a query parameter through
             /// HttpRequestConfigurationQueryParameters.
             /// </summary>
-            public async ValueTask<ApiResponse<NavigationResult>> GetNavigationTreeAsync(String path, int nodeTypes = -1)
+            public async ValueTask<ApiResponse<NavigationResult>> GetNavigationTreeAsync(String path, int nodeTypes = -1, Guid? publishingAppId = null)
             {
                 return await (await this.WcmHttpClient
                     .AddQueryParameters(new HttpRequestConfigurationQueryParameters
                     {
                         {"path", path },
                         {"nodeTypes", nodeTypes.ToString() },
+                        {"publishingAppId", publishingAppId?.ToString() },
                     })
                     .GetAsync("api/navigation/tree/bypath")).Content.ReadAsJsonAsync<ApiResponse<NavigationResult>>();
             }

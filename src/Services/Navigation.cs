@@ -140,10 +140,11 @@ namespace Calrara.WebContentManagement.Fx.Services
                 /// <param name="path">The typed path to get the navigation result from</param>
                 /// <param name="nodeTypes">Which types of nodes that should be included. If this parameter is not
                 /// provided or less than 0, this parameter will be ignored </param>
+                /// <param name="publishingAppId">Optional. The publishing app whose tree the path is looked up in</param>
                 /// <returns>
                 /// The final navigation tree result
                 /// </returns>
-                ValueTask<ApiResponse<NavigationResult>> GetNavigationTreeAsync(string path, int nodeTypes = -1);
+                ValueTask<ApiResponse<NavigationResult>> GetNavigationTreeAsync(string path, int nodeTypes = -1, Guid? publishingAppId = null);
 
                 /// <summary>
                 /// Get the complete navigation(child, siblings, parents) on a node level for a given id

@@ -26,7 +26,7 @@ public static class NavigationRoutes
             return Store.OfTypes(store.Descendants(null, appId, request.QueryInt("depth") ?? 1), NodeTypes(request));
         }));
         app.MapBody(store, "api/navigation/nodes/byids", (int[] ids, HttpRequest _) => (ids ?? Array.Empty<int>()).Distinct().Where(store.Nodes.ContainsKey).ToDictionary(id => id, id => store.Nodes[id]));
-        app.MapGet("api/navigation/tree/bypath", (HttpRequest request) => Wire.Answer(store, () => store.Tree(store.FindByPath(request.Query("path")), NodeTypes(request))));
+        app.MapGet("api/navigation/tree/bypath", (HttpRequest request) => Wire.Answer(store, () => store.Tree(store.FindByPath(request.Query("path"), Guid.TryParse(request.Query("publishingAppId"), out var appId) ? appId : null), NodeTypes(request))));
         app.MapGet("api/navigation/tree/byid", (HttpRequest request) => Wire.Answer(store, () => store.Tree(store.GetNode(request.QueryInt("nodeId") ?? 0), NodeTypes(request))));
         app.MapBody(store, "api/navigation/pagenodes/byids", (PageId[] pageIds, HttpRequest request) => store.PageNodes(pageIds, NodeTypes(request)));
         app.MapDelete("api/navigation/linknode/{id:int}", (int id) => Wire.Answer(store, () => store.DeleteLinkNode(id)));

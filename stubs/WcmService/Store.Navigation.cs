@@ -98,9 +98,10 @@ public partial class Store
     }
 
     /// <summary>
-    /// The one node that the url segments of the path (from a root, joined with '/') lead to.
+    /// The one node that the url segments of the path (from a root, joined with '/') lead to; from
+    /// a root of the publishing app when one is given.
     /// </summary>
-    public INavigationNode FindByPath(string path)
+    public INavigationNode FindByPath(string path, Guid? publishingAppId)
     {
         var segments = (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries);
         if (segments.Length == 0)
@@ -110,7 +111,7 @@ public partial class Store
         List<INavigationNode> found = null;
         foreach (var segment in segments)
         {
-            var candidates = found == null ? Nodes.Values.Where(n => n.ParentId == null) : found.SelectMany(n => ChildrenOf(n.Id, n.PublishingAppId));
+            var candidates = found == null ? Nodes.Values.Where(n => n.ParentId == null && (publishingAppId == null || n.PublishingAppId == publishingAppId)) : found.SelectMany(n => ChildrenOf(n.Id, n.PublishingAppId));
             found = candidates.Where(n => string.Equals(n.UrlSegment, segment, StringComparison.OrdinalIgnoreCase)).ToList();
         }
         return found.Count switch
