@@ -437,12 +437,9 @@ namespace Calrara.WebContentManagement.Fx.Page
             return await UnpackHttpResponse(PageApiHttpClient.ValidateArchivePageAsync(pageId), nameof(ValidateArchivePageAsync));
         }
 
-        /// <summary>
-        /// Despite the parameter names, these are page ids and are sent as fromPageId and toPageId.
-        /// </summary>
-        public async ValueTask SwitchParentPageAsync(PageId fromPageTypeId, PageId toPageTypeId)
+        public async ValueTask SwitchParentPageAsync(PageId fromPageId, PageId toPageId)
         {
-            await UnpackHttpResponse(PageApiHttpClient.SwitchParentPageAsync(fromPageTypeId, toPageTypeId), nameof(SwitchParentPageAsync));
+            await UnpackHttpResponse(PageApiHttpClient.SwitchParentPageAsync(fromPageId, toPageId), nameof(SwitchParentPageAsync));
         }
 
         /// <summary>

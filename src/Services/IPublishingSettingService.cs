@@ -20,11 +20,11 @@ namespace Calrara.WebContentManagement.Fx.Services
         /// <summary>
         /// Updates the publishing setting.
         /// </summary>
-        ValueTask<PublishingSetting> Update(PublishingSetting updatedVariation);
+        ValueTask<PublishingSetting> Update(PublishingSetting updatedSetting);
         /// <summary>
         /// Deletes the publishing setting.
         /// </summary>
-        ValueTask<PublishingSetting> Delete(PublishingSetting variationToDelete);
+        ValueTask<PublishingSetting> Delete(PublishingSetting settingToDelete);
         /// <summary>
         /// Gets a list of publishing settings
         /// </summary>

@@ -33,11 +33,11 @@ namespace Calrara.WebContentManagement.Fx.Services
                 /// Deletes a publishing setting. If any problem occurs during the deletion, nothing is deleted. If a variation with the specified
                 /// publishingSetting is not found, a failure status is returned from the method. 
                 /// </summary>
-                /// <param name="variationToDelete">Variation object with the information of the variation that is to be deleted</param>
+                /// <param name="settingToDelete">Setting object with the information of the setting that is to be deleted</param>
                 /// <returns>
                 /// The deleted variation or null if there was a problem
                 /// </returns>
-                ValueTask<ApiResponse<Models.PublishingSetting.PublishingSetting>> Delete(Models.PublishingSetting.PublishingSetting variationToDelete);
+                ValueTask<ApiResponse<Models.PublishingSetting.PublishingSetting>> Delete(Models.PublishingSetting.PublishingSetting settingToDelete);
 
                 /// <summary>
                 /// Retrieves a publishing setting based on the named setting
@@ -50,9 +50,9 @@ namespace Calrara.WebContentManagement.Fx.Services
                 /// Updates an existing publishing setting in the eco system. The setting that has the same id as the setting in the parameter gets updated
                 /// with the values from the parameter 
                 /// </summary>
-                /// <param name="updatedVariation">The updated setting instance to put in the system - all values on the updatedVariation that should not be updated should be returned from the setting method.</param>
+                /// <param name="updatedSetting">The updated setting instance to put in the system - all values on the updatedSetting that should not be updated should be returned from the setting method.</param>
                 /// <returns>The updated setting, or a failure code</returns>
-                ValueTask<ApiResponse<Models.PublishingSetting.PublishingSetting>> Update(Models.PublishingSetting.PublishingSetting updatedVariation);
+                ValueTask<ApiResponse<Models.PublishingSetting.PublishingSetting>> Update(Models.PublishingSetting.PublishingSetting updatedSetting);
             }
 
             /// <summary>

@@ -35,14 +35,14 @@ namespace Calrara.WebContentManagement.Fx.Services
             return await UnpackHttpResponse(PublishingSettingApiHttpClient.GetAll(), nameof(GetAllAsync));
         }
 
-        public async ValueTask<Setting> Update(Setting updatedVariation)
+        public async ValueTask<Setting> Update(Setting updatedSetting)
         {
-            return await UnpackHttpResponse(PublishingSettingApiHttpClient.Update(updatedVariation), nameof(Update));
+            return await UnpackHttpResponse(PublishingSettingApiHttpClient.Update(updatedSetting), nameof(Update));
         }
 
-        public async ValueTask<Setting> Delete(Setting variationToDelete)
+        public async ValueTask<Setting> Delete(Setting settingToDelete)
         {
-            return await UnpackHttpResponse(PublishingSettingApiHttpClient.Delete(variationToDelete), nameof(Delete));
+            return await UnpackHttpResponse(PublishingSettingApiHttpClient.Delete(settingToDelete), nameof(Delete));
         }
 
         /// <summary>
@@ -91,15 +91,15 @@ namespace Calrara.WebContentManagement.Fx.Services
                     .ReadAsJsonAsync<ApiResponse<IList<Setting>>>();
             }
 
-            public async ValueTask<ApiResponse<Setting>> Update(Setting updatedVariation)
+            public async ValueTask<ApiResponse<Setting>> Update(Setting updatedSetting)
             {
-                return await (await WcmHttpClient.PostAsJsonAsync(Routes.UpdatePublishingSetting, updatedVariation)).Content
+                return await (await WcmHttpClient.PostAsJsonAsync(Routes.UpdatePublishingSetting, updatedSetting)).Content
                     .ReadAsJsonAsync<ApiResponse<Setting>>();
             }
 
-            public async ValueTask<ApiResponse<Setting>> Delete(Setting variationToDelete)
+            public async ValueTask<ApiResponse<Setting>> Delete(Setting settingToDelete)
             {
-                return await (await WcmHttpClient.PostAsJsonAsync(Routes.DeletePublishingSetting, variationToDelete)).Content
+                return await (await WcmHttpClient.PostAsJsonAsync(Routes.DeletePublishingSetting, settingToDelete)).Content
                     .ReadAsJsonAsync<ApiResponse<Setting>>();
             }
 

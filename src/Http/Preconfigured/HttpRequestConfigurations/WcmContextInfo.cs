@@ -17,13 +17,13 @@ namespace Calrara.WebContentManagement.Fx.Http.Preconfigured.HttpRequestConfigur
         }
         public HttpRequestConfiguration GetRequestConfig()
         {
-            var r = new HttpRequestConfiguration();
+            var requestConfig = new HttpRequestConfiguration();
             // With no variation set, no query parameter is sent rather than an empty one.
             if (WcmContext.VariationId != null)
             {
-                r.QueryParameters.Add("variationid", WcmContext.VariationId.ToString());
+                requestConfig.QueryParameters.Add("variationid", WcmContext.VariationId.ToString());
             }
-            return r;
+            return requestConfig;
         }
     }
 }
