@@ -87,8 +87,7 @@ namespace Calrara.WebContentManagement.Fx.Page
             {
                 // ValidateAndGetApiResponseAsync reads the reply into an ApiResponse, which the
                 // outer service then unpacks.
-                var response = (await WcmHttpClient.PostAsJsonAsync("api/pages/batchquery", pageQueries)).ValidateAndGetApiResponseAsync<BatchQueryPagesResult>(nameof(QueryPagesWithBatchQuery));
-                return await response;
+                return await (await WcmHttpClient.PostAsJsonAsync("api/pages/batchquery", pageQueries)).ValidateAndGetApiResponseAsync<BatchQueryPagesResult>(nameof(QueryPagesWithBatchQuery));
             }
         }
     }

@@ -65,11 +65,10 @@ internal class PageStatisticsServiceOverHttp : IPageStatisticsService
         /// </summary>
         public async ValueTask<ApiResponse> CreatePageStatisticsAsync(PageViewedRegister pageViewedRegister, bool visitedPage = true)
         {
-            var urlPathTemplate = "api/pagestatistics/pageviewedregister";
             var response = await WcmHttpClient.RunAsCurrentUser()
                 .AddQueryParameters("visitedPage", visitedPage.ToString())
                 .PostAsJsonAsync(
-                    urlPathTemplate, pageViewedRegister);
+                    "api/pagestatistics/pageviewedregister", pageViewedRegister);
             return
                 await response.Content.ReadAsJsonAsync<ApiResponse>();
         }

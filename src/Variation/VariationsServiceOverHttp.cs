@@ -124,8 +124,7 @@ namespace Calrara.WebContentManagement.Fx.Variation
                     variationCreationRequest);
                 // The body is deserialized whatever the HTTP status, so the Success flag in the
                 // payload, not the status code, decides failure.
-                var responseAsApiResult = await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
-                return responseAsApiResult;
+                return await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
             }
 
             public async ValueTask<ApiResponse<WebContentManagement.Models.Variations.Variation>> Delete(WebContentManagement.Models.Variations.Variation variationToDelete)
@@ -134,8 +133,7 @@ namespace Calrara.WebContentManagement.Fx.Variation
                     $"api/variation/delete",
                     variationToDelete);
                 
-                var responseAsApiResult = await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
-                return responseAsApiResult;
+                return await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
             }
 
             public async ValueTask<ApiResponse<IList<WebContentManagement.Models.Variations.Variation>>> Get(Guid? publishingAppId)
@@ -149,8 +147,7 @@ namespace Calrara.WebContentManagement.Fx.Variation
                 }
                 var response = await WcmHttpClient.AddQueryParameters(queryParameters).GetAsync(
                         $"api/variation");
-                var responseAsApiResult = await response.Content.ReadAsJsonAsync<ApiResponse<IList<WebContentManagement.Models.Variations.Variation>>>();
-                return responseAsApiResult;
+                return await response.Content.ReadAsJsonAsync<ApiResponse<IList<WebContentManagement.Models.Variations.Variation>>>();
             }
             
             public async ValueTask<ApiResponse<Dictionary<Guid, IList<WebContentManagement.Models.Variations.Variation>>>> Get(Guid[] publishingAppIds)
@@ -160,9 +157,8 @@ namespace Calrara.WebContentManagement.Fx.Variation
                 var response = await WcmHttpClient.PostAsJsonAsync(
                     $"api/variation",
                     publishingAppIds);
-                var responseAsApiResult =
+                return
                     await response.Content.ReadAsJsonAsync<ApiResponse<Dictionary<Guid, IList<WebContentManagement.Models.Variations.Variation>>>>();
-                return responseAsApiResult;
             }
 
             public async ValueTask<ApiResponse<WebContentManagement.Models.Variations.Variation>> Update(WebContentManagement.Models.Variations.Variation updatedVariation)
@@ -170,8 +166,7 @@ namespace Calrara.WebContentManagement.Fx.Variation
                 var response = await WcmHttpClient.PostAsJsonAsync(
                     $"api/variation/update",
                     updatedVariation);
-                var responseAsApiResult = await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
-                return responseAsApiResult;
+                return await response.Content.ReadAsJsonAsync<ApiResponse<WebContentManagement.Models.Variations.Variation>>();
             }
 
             public async ValueTask<ApiResponse> UpdatePageTopicIdWhenVariationsRoutePropertyChanged()

@@ -7,7 +7,7 @@ namespace Calrara.Fx.HostConfiguration.Extensions
     {
         public static T AddCalraraWcmFx<T>(this T calraraNetStandardConfiguration, Action<IWcmFxConfigurationOptions> options = null) where T : ICalraraNetStandardConfiguration
         {
-            var wcmConfiguration = new WcmFxConfiguration((ICalraraNetStandardConfiguration)calraraNetStandardConfiguration);
+            var wcmConfiguration = new WcmFxConfiguration(calraraNetStandardConfiguration);
 
             // Defaults apply only when no options are passed; supplied options replace them
             // entirely.
@@ -20,9 +20,9 @@ namespace Calrara.Fx.HostConfiguration.Extensions
                 wcmConfiguration.DefaultConfiguration();
             }
 
-            // The double cast compiles for any T but throws InvalidCastException at runtime if
+            // The cast compiles for any T but throws InvalidCastException at runtime if
             // DoConfiguration returns something that is not T.
-            return (T)(object)wcmConfiguration.DoConfiguration();
+            return (T)wcmConfiguration.DoConfiguration();
 
         }
     }
