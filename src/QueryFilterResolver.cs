@@ -28,9 +28,9 @@ public class QueryFilterResolver : global::Calrara.Fx.Queries.QueryFilterResolve
         // CreatedAt and CreatedBy map to the wcm page columns. All other properties use the
         // default computed column name with the wcm special property names.
         if (propertyName == BuiltIn.CreatedAt.InternalName)
-            return "PCreatedAt";
+            return Constants.Queries.PagePropertyNames.CreatedAt;
         else if (propertyName == BuiltIn.CreatedBy.InternalName)
-            return "PCreatedBy";
+            return Constants.Queries.PagePropertyNames.CreatedBy;
 
         return EnterprisePropertyHelper.GetDefaultComputedColumnName(propertyName, Constants.Queries.SpecialPropertyNames.Items, null);
     }

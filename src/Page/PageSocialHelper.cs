@@ -24,10 +24,10 @@ public static class PageSocialHelper
         {
             case CommentType.PageCollection:
                 // Strips the prefix, so "pagecollection-42" yields "42".
-                idStr = topicId["pagecollection-".Length..];
+                idStr = topicId[Constants.TopicPrefixes.PageCollection.Length..];
                 break;
             case CommentType.Page:
-                idStr = topicId["page-".Length..];
+                idStr = topicId[Constants.TopicPrefixes.Page.Length..];
                 break;
         }
 
@@ -45,25 +45,25 @@ public static class PageSocialHelper
     /// </summary>
     /// <param name="pageId">page id</param>
     /// <returns>page topic id</returns>
-    public static string GetPageTopicId(PageId pageId) => $"page-{pageId}";
+    public static string GetPageTopicId(PageId pageId) => $"{Constants.TopicPrefixes.Page}{pageId}";
 
     /// <summary>
     /// Gets page collection topic id
     /// </summary>
     /// <param name="pageCollectionId">page collection id</param>
     /// <returns>page collection topic id</returns>
-    public static string GetPageCollectionTopicId(PageId pageCollectionId) => $"pagecollection-{pageCollectionId}";
+    public static string GetPageCollectionTopicId(PageId pageCollectionId) => $"{Constants.TopicPrefixes.PageCollection}{pageCollectionId}";
 
     private static CommentType GetCommentType(string topicId)
     {
         // Checked before "page-" so the longer prefix wins; "pagecollection-" does not start with
         // "page-" either, but keeping this order avoids relying on that.
-        if (topicId.StartsWith("pagecollection-"))
+        if (topicId.StartsWith(Constants.TopicPrefixes.PageCollection))
         {
             return CommentType.PageCollection;
         }
 
-        if (topicId.StartsWith("page-"))
+        if (topicId.StartsWith(Constants.TopicPrefixes.Page))
         {
             return CommentType.Page;
         }
