@@ -228,7 +228,7 @@ namespace Calrara.WebContentManagement.Fx.Services
                 public const string GetPublishingAppChildrenNodes           = BaseRoute + "/publishingapp/children";
                 /// <summary>
                 /// This route is for the children of a single mega menu. Keep it distinct from the
-                /// plural route at line 188.
+                /// plural route GetMegamenusChildrenNodes.
                 /// </summary>
                 public const string GetMegamenuChildrenNodes                = BaseRoute + "/megamenu/children";
                 /// <summary>
@@ -252,7 +252,7 @@ namespace Calrara.WebContentManagement.Fx.Services
                 /// </summary>
                 public const string DeleteLinkNode                          = BaseRoute + "/linknode";
                 /// <summary>
-                /// This is the plural "megamenus" route, which differs from the route at line 182
+                /// This is the plural "megamenus" route, which differs from GetMegamenuChildrenNodes
                 /// by a single letter. Don't merge the two.
                 /// </summary>
                 public const string GetMegamenusChildrenNodes               = BaseRoute + "/megamenus/children";

@@ -306,8 +306,8 @@ namespace Calrara.WebContentManagement.Fx.Services
                 public const string Publish                             = BaseRoute + "/publish";
                 public const string SendApprovalRequest                 = BaseRoute + "/sendapprovalrequest";
                 /// <summary>
-                /// These "usejob" routes are variants of the check-in and publish routes at lines
-                /// 500 and 501. The Interface above has no methods for them.
+                /// These "usejob" routes are variants of the CheckIn and Publish routes. The Interface
+                /// above has no methods for them.
                 /// </summary>
                 public const string CheckInUseJob                       = BaseRoute + "/checkin/usejob";
                 public const string PublishUseJob                       = BaseRoute + "/publish/usejob";

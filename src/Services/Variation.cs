@@ -84,8 +84,8 @@ namespace Calrara.WebContentManagement.Fx.Services
                 public const string UpdateVariation                = BaseRoute + "/update";
                 public const string DeleteVariation                = BaseRoute + "/delete";
                 /// <summary>
-                /// This is a property-level update, separate from the full update route at line
-                /// 719. The Interface above has no method for it.
+                /// This is a property-level update, separate from the full update route
+                /// UpdateVariation. The Interface above has no method for it.
                 /// </summary>
                 public const string UpdateVariationRouteChange     = BaseRoute + "/update/property";
             }
